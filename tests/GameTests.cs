@@ -242,7 +242,7 @@ public class GameTests : IDisposable
         animator.FrameDuration_Sec = 0.1f;
         animator.AnimationMode = (SpriteAnimator.AnimationModes)mode; // Once, Default, PingPong
         animator.PlayAutomatically = true;
-        Object.Instantiate(sheet, new Vector3(0, 0, 0), Quaternion.identity);
+        Object.Instantiate(sheet, Vector3.zero, Quaternion.identity);
 
         var seen = new List<int>();
         for (int i = 0; i < 150; i++)
