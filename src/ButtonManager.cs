@@ -90,8 +90,10 @@ sealed class ButtonManager : MonoBehaviour
         if (InputControls.Instance.ActionEvent == InputControls.ActionEvents.Button)
         {
             // Raycasts again from the current mouse position, and matches the button by its
-            // GameObject name.
-            UpdateButtonOperations(InputProcessor.Instance.HitObject().name);
+            // GameObject name. A pointer over no collider handles nothing.
+            GameObject hitObject = InputProcessor.Instance.HitObject();
+            if (hitObject != null)
+                UpdateButtonOperations(hitObject.name);
             // Reset after handling, so one click triggers one operation.
             InputControls.Instance.ActionEvent = InputControls.ActionEvents.None;
         }

@@ -269,5 +269,10 @@ public class GameTests : IDisposable
         Assert.Contains("ButtonSound/SoundOn", Run(click + "\nwait 0.5\nshow"));
         CBBinding.impressionVisible = false;
         Assert.Contains("ButtonSound/SoundOff", Run("wait 0.02\nshow"));
+        // A click waiting out the ad is dropped once the pointer has left every button.
+        CBBinding.impressionVisible = true;
+        Run(click + "\nclick 900 300");
+        CBBinding.impressionVisible = false;
+        Assert.Contains("ButtonSound/SoundOff", Run("wait 0.02\nshow"));
     }
 }
