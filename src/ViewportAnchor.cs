@@ -30,9 +30,9 @@ sealed class ViewportAnchor : MonoBehaviour
     {
         get
         {
-            // ?? checks the C# reference rather than Unity's destroyed state, so Camera.main is
-            // used only when no camera was assigned.
-            return guiCamera ?? Camera.main;
+            // != uses Unity's destroyed state, so Camera.main is used when no camera was assigned
+            // or the assigned one was destroyed.
+            return guiCamera != null ? guiCamera : Camera.main;
         }
     }
 
