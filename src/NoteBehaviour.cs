@@ -88,7 +88,7 @@ sealed class NoteBehaviour : MonoBehaviour
     {
         // A random start time keeps notes that share the clip from swinging in step.
         animation["animSwing"].time = Random.Range(0f,animation["animSwing"].length);
-        animation["animSwing"].speed = MathOperator.RandomUnitValue() * 1.0f;
+        animation["animSwing"].speed = MathOperator.RandomUnitValue();
     }
 
     bool IsScreenRightThreshold()
